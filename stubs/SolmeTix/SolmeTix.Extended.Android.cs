@@ -13,14 +13,9 @@ public class BindableActivity : AppCompatActivity
 	public ExtendedPageVM ViewModel { get; set; }
 }
 
-public class PageFragment<T> : Fragment where T : ExtendedPageVM, new()
-{
-	public T ViewModel { get; } = new T();
-}
-
 public static class AndroidPageHelper
 {
-	public static object InstantiatePageFragment<T>() where T : ExtendedPageVM, new() => new PageFragment<T>();
+	public static object InstantiatePageFragment<T>() where T : ExtendedPageVM, new() => new Fragment();
 }
 
 public static class BundleHelper
