@@ -62,8 +62,8 @@ public class BottomSheetNavigationService : IBottomSheetNavigationService
 		}
 
 		// Only the most recently added fragment is checked; if it is not a sheet nothing is
-		// dismissed, and an empty list throws.
-		var dialogFragment = currentActivity.SupportFragmentManager.Fragments.Last() as ModalBottomSheetDialogFragment;
+		// dismissed.
+		var dialogFragment = currentActivity.SupportFragmentManager.Fragments.LastOrDefault() as ModalBottomSheetDialogFragment;
 		// Dismiss is asynchronous, so the old sheet may still be attached when the new one is
 		// shown.
 		dialogFragment?.Dismiss();
@@ -108,7 +108,7 @@ public class BottomSheetNavigationService : IBottomSheetNavigationService
 
 		// Closes the top sheet, if any, before showing a full screen view on the navigation
 		// manager.
-		var dialogFragment = currentActivity.SupportFragmentManager.Fragments.Last() as ModalBottomSheetDialogFragment;
+		var dialogFragment = currentActivity.SupportFragmentManager.Fragments.LastOrDefault() as ModalBottomSheetDialogFragment;
 		dialogFragment?.Dismiss();
 
 		var currentView = globalNavigationManager.CurrentManager;
@@ -131,7 +131,7 @@ public class BottomSheetNavigationService : IBottomSheetNavigationService
 			throw new Exception("There is no any created Activities (global::AndroidX.AppCompat.App.AppCompatActivity) to ensure the navigation call");
 		}
 
-		(castedActivity.SupportFragmentManager.Fragments.Last() as BottomSheetDialogFragment)?.DismissAllowingStateLoss();
+		(castedActivity.SupportFragmentManager.Fragments.LastOrDefault() as BottomSheetDialogFragment)?.DismissAllowingStateLoss();
 
 		// The sheet is dismissed first and results go straight to the activity's view model, not
 		// to the sheet.

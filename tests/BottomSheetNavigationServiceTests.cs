@@ -94,9 +94,9 @@ public class BottomSheetNavigationServiceTests : IDisposable
 	}
 
 	[Fact]
-	public void CloseAndShowNewBottomSheetSwapsTheSheet()
+	public void CloseAndShowNewBottomSheetOpensASheetThenSwapsIt()
 	{
-		_service.OpenNewBottomSheet<PageA>(_navigation);
+		_service.CloseAndShowNewBottomSheet<PageA>(_navigation);
 		var oldDialog = Dialog;
 
 		_service.CloseAndShowNewBottomSheet<PageB>(_navigation);
@@ -107,9 +107,9 @@ public class BottomSheetNavigationServiceTests : IDisposable
 	}
 
 	[Fact]
-	public void CloseAndShowNewBottomSheetLeavesAFullScreenPageInPlace()
+	public void CloseAndShowViewWithoutASheetShowsThePageAndANewSheetLeavesItInPlace()
 	{
-		_navigation.ShowView<PageA>(NavParams.NotHasNavigationStackParams, null, null, false);
+		_service.CloseAndShowView<PageA>(_navigation, false);
 
 		_service.CloseAndShowNewBottomSheet<PageB>(_navigation);
 
@@ -143,10 +143,8 @@ public class BottomSheetNavigationServiceTests : IDisposable
 	}
 
 	[Fact]
-	public void CloseBottomSheetWithoutFillerReturnsNothing()
+	public void CloseBottomSheetWithoutSheetOrFillerReturnsNothing()
 	{
-		_service.OpenNewBottomSheet<PageA>(_navigation);
-
 		_service.CloseBottomSheet(_navigation);
 
 		Assert.Empty(_activity.SupportFragmentManager.Fragments);
