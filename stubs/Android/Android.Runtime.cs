@@ -1,4 +1,4 @@
 // Stand-in for Android.Runtime, not the real platform.
 namespace Android.Runtime;
 
-public enum JniHandleOwnership { DoNotTransfer, TransferLocalRef, TransferGlobalRef }
+public enum JniHandleOwnership { }
