@@ -111,8 +111,6 @@ public class BottomSheetNavigationService : IBottomSheetNavigationService
 		var dialogFragment = currentActivity.SupportFragmentManager.Fragments.LastOrDefault() as ModalBottomSheetDialogFragment;
 		dialogFragment?.Dismiss();
 
-		var currentView = globalNavigationManager.CurrentManager;
-
 		globalNavigationManager.ShowView<T>(
 			addToBackStack ? NavParams.HasNavigationStackParams : NavParams.NotHasNavigationStackParams,
 			null,
