@@ -11,5 +11,5 @@ public class BottomSheetConfiguration
 	public BottomSheetOptions Options { get; set; } = new BottomSheetOptions();
 
 	public int? BottomSheetStyleId { get; set; }
-	public int? BottomSheetLayoutId { get; set; } = null;
+	public int? BottomSheetLayoutId { get; set; }
 }

@@ -30,9 +30,9 @@ public class ModalBottomSheetDialog : global::Google.Android.Material.BottomShee
 
 	}
 
-	private System.Action<SolmeTix.BottomSheet.Android.ModalBottomSheetDialog> _backAction;
+	private Action<ModalBottomSheetDialog> _backAction;
 
-	public void SetBackAction(System.Action<SolmeTix.BottomSheet.Android.ModalBottomSheetDialog> backAction)
+	public void SetBackAction(Action<ModalBottomSheetDialog> backAction)
 	{
 		_backAction = backAction;
 	}
