@@ -44,13 +44,12 @@ public class GlobalNavigationManager : IGlobalNavigationManager
 	private const int ContentViewId = 0x01020002;
 
 	public object CurrentView { get; set; }
-	public object CurrentManager => (CurrentView as AppCompatActivity)?.SupportFragmentManager;
 
 	public void ShowView<T>(NavParams navParams, object options, Action<IPageVMBundle> inflateBundle, bool animated) where T : ExtendedPageVM, new()
 	{
 		var fragment = (Fragment)AndroidPageHelper.InstantiatePageFragment<T>();
 		fragment.Arguments = BundleHelper.CreateAndroidBundle(inflateBundle);
-		var transaction = ((FragmentManager)CurrentManager).BeginTransaction().Replace(ContentViewId, fragment, PageHelper.GetPageViewModelName<T>());
+		var transaction = ((AppCompatActivity)CurrentView).SupportFragmentManager.BeginTransaction().Replace(ContentViewId, fragment, PageHelper.GetPageViewModelName<T>());
 		if (navParams == NavParams.HasNavigationStackParams)
 		{
 			transaction.AddToBackStack(null);

@@ -23,6 +23,5 @@ public enum NavParams { NotHasNavigationStackParams, HasNavigationStackParams }
 public interface IGlobalNavigationManager
 {
 	object CurrentView { get; }
-	object CurrentManager { get; }
 	void ShowView<T>(NavParams navParams, object options, Action<IPageVMBundle> inflateBundle, bool animated) where T : ExtendedPageVM, new();
 }
